@@ -54,8 +54,7 @@ namespace SYSADEX.SDK.Core {
                 // Strings and longs are sent as their raw text, not as JSON; for example 42L
                 // becomes the body "42".
                 if (sysadexRequestDetails.Entity.GetType() == (typeof(string)) || sysadexRequestDetails.Entity.GetType() == (typeof(long))) {
-                    // ASCII encoding turns any non-ASCII character into '?'.
-                    httpContent = new ByteArrayContent(Encoding.ASCII.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
+                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
                     httpRequestMessage.Content = httpContent;
                     // Content headers can only be added once Content exists, so this follows the
                     // assignment.
@@ -63,7 +62,7 @@ namespace SYSADEX.SDK.Core {
                 }
                 else {
                     jsonObject = JsonConvert.SerializeObject(sysadexRequestDetails.Entity);
-                    httpContent = new ByteArrayContent(Encoding.ASCII.GetBytes(jsonObject));
+                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(jsonObject));
                    httpRequestMessage.Content = httpContent;
                    addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }
@@ -125,14 +124,14 @@ namespace SYSADEX.SDK.Core {
             {
                 if (sysadexRequestDetails.Entity.GetType() == (typeof(string)) || sysadexRequestDetails.Entity.GetType() == (typeof(long)))
                 {
-                    httpContent = new ByteArrayContent(Encoding.ASCII.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
+                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
                     httpRequestMessage.Content = httpContent;
                     addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }
                 else
                 {
                     jsonObject = JsonConvert.SerializeObject(sysadexRequestDetails.Entity);
-                    httpContent = new ByteArrayContent(Encoding.ASCII.GetBytes(jsonObject));
+                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(jsonObject));
                     httpRequestMessage.Content = httpContent;
                     addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }

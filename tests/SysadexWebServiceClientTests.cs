@@ -72,7 +72,7 @@ namespace SYSADEX.SDK.Core.Tests {
                 RequestHttpMethod = HttpMethod.Post,
                 PathParams = new List<object> { "a/b", 7 },
                 QueryParams = new Dictionary<string, object> { { "q", "x y" }, { "skip", null }, { "tag", new List<string> { "1", "2" } } },
-                Entity = new { name = "Zoe", n = 3 },
+                Entity = new { name = "Zoë", n = 3 },
                 RequestHeaders = new Dictionary<string, string> { { "X-Trace", "t1" } },
                 ResponseHeaders = new Dictionary<string, string> { { "Content-Type", "application/json" } },
                 Authkey = new UserAuthKey("svc", "usr")
@@ -86,14 +86,15 @@ namespace SYSADEX.SDK.Core.Tests {
             Assert.Equal(new[] { "usr" }, client.Request.Headers.GetValues("Alnorex-Principal-Id"));
             Assert.Equal(new[] { "t1" }, client.Request.Headers.GetValues("X-Trace"));
             Assert.Equal("application/json", client.Request.Content.Headers.ContentType.MediaType);
-            Assert.Equal(Encoding.UTF8.GetBytes("{\"name\":\"Zoe\",\"n\":3}"), client.Body);
+            Assert.Equal(Encoding.UTF8.GetBytes("{\"name\":\"Zoë\",\"n\":3}"), client.Body);
             Assert.Equal("box", item.Name);
             Assert.Equal(DateTimeOffset.FromUnixTimeMilliseconds(1700000000123).LocalDateTime, item.When);
             Assert.Equal(DateTimeKind.Local, item.When.Kind);
         }
 
         [Theory]
-        [InlineData("plain e", "plain e", false)]
+        [InlineData("plain é", "plain é", false)]
+        [InlineData("plain é", "plain é", true)]
         [InlineData(42L, "42", true)]
         public async Task StringAndLongEntitiesGoAsPlainText(object entity, string text, bool async) {
             var client = new RecordingClient(Reply(HttpStatusCode.OK, ""));
