@@ -137,19 +137,18 @@ namespace SYSADEX.SDK.Core {
                 }
             }
 
-            Task<HttpResponseMessage> httpResponseMessage = GetHttpResponseMessage(httpRequestMessage);
-            // Logs the Task object, not the response.
+            HttpResponseMessage httpResponseMessage = GetHttpResponseMessage(httpRequestMessage).GetAwaiter().GetResult();
             _sdkLogger.Log(LogLevel.Info, httpResponseMessage.ToString(), null);
 
-            int statusCode = Convert.ToInt32(httpResponseMessage.Result.StatusCode);
+            int statusCode = Convert.ToInt32(httpResponseMessage.StatusCode);
             if (statusCode >= 200 && statusCode < 300)
             {
-                return JsonConvert.DeserializeObject<T>(httpResponseMessage.Result.Content.ReadAsStringAsync().Result.ToString(), settings);
+                return JsonConvert.DeserializeObject<T>(httpResponseMessage.Content.ReadAsStringAsync().Result.ToString(), settings);
             }
             else
             {
                 // Unlike the async variant, the error message carries the response body.
-                string responseString = httpResponseMessage.Result.Content.ReadAsStringAsync().Result.ToString();
+                string responseString = httpResponseMessage.Content.ReadAsStringAsync().Result.ToString();
                 _sdkLogger.Log(LogLevel.Info, responseString, null);
                 switch (statusCode)
                 {

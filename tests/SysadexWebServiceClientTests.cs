@@ -141,7 +141,9 @@ namespace SYSADEX.SDK.Core.Tests {
             listener.Start();
             var closed = new SysadexWebServiceClient("http://" + listener.LocalEndpoint);
             listener.Stop();
-            await Assert.ThrowsAsync<SysadexSDKException>(() => closed.ExecuteAsync<Item>(Get("/x")));
+            foreach (bool async in new[] { false, true }) {
+                await Assert.ThrowsAsync<SysadexSDKException>(() => Call<Item>(closed, Get("/x"), async));
+            }
         }
 
         [Fact]
@@ -173,6 +175,7 @@ namespace SYSADEX.SDK.Core.Tests {
         }
 
         [Theory]
+        [InlineData(false)]
         [InlineData(true)]
         public async Task TheLoggerSeesTheResponseAndTheErrorText(bool async) {
             var logger = new ListLogger();
