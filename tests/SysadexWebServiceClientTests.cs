@@ -124,7 +124,7 @@ namespace SYSADEX.SDK.Core.Tests {
                 SysadexSDKException e = await Assert.ThrowsAnyAsync<SysadexSDKException>(() => Call<Item>(new RecordingClient(reply), Get("/x"), async));
 
                 Assert.IsType(type, e);
-                Assert.Equal(code, ((SysadexSDKWebException)e).Code);
+                Assert.Equal(code, e.Code);
                 Assert.Equal(description, e.Description);
                 Assert.Equal(code == 0 ? "An error occurred while serving the request" : async ? "reason" : "reply body", e.Message);
             }

@@ -5,11 +5,6 @@ namespace SYSADEX.SDK.Core.Exception {
     /// HTTP error carrying a status code and a short description.
     /// </summary>
     public class SysadexSDKWebException : SysadexSDKException {
-        /// <summary>
-        /// Hides the base Code, so reading it through a SysadexSDKException reference gives 0.
-        /// </summary>
-        public new int Code { get; set; }
-
         public string description { get; set; }
 
         public SysadexSDKWebException() : this("") {
