@@ -12,7 +12,7 @@ namespace SYSADEX.SDK.Core {
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            writer.WriteRawValue((((DateTime)value) - _epoch).TotalMilliseconds + "000");
+            writer.WriteValue((long)(((DateTime)value).ToUniversalTime() - _epoch).TotalMilliseconds);
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
