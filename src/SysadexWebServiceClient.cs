@@ -74,7 +74,7 @@ namespace SYSADEX.SDK.Core {
             int statusCode = Convert.ToInt32(httpResponseMessage.StatusCode);
             if (statusCode >= 200 && statusCode < 300) {
                 // Any 2xx is parsed as JSON into T; an empty body gives default(T).
-                return JsonConvert.DeserializeObject<T>(httpResponseMessage.Content.ReadAsStringAsync().Result.ToString(), settings);
+                return JsonConvert.DeserializeObject<T>(httpResponseMessage.Content.ReadAsStringAsync().Result, settings);
             } else {
                 string responseString = httpResponseMessage.ReasonPhrase.ToString();
                 _sdkLogger.Log(LogLevel.Info, responseString, null);
@@ -143,12 +143,12 @@ namespace SYSADEX.SDK.Core {
             int statusCode = Convert.ToInt32(httpResponseMessage.StatusCode);
             if (statusCode >= 200 && statusCode < 300)
             {
-                return JsonConvert.DeserializeObject<T>(httpResponseMessage.Content.ReadAsStringAsync().Result.ToString(), settings);
+                return JsonConvert.DeserializeObject<T>(httpResponseMessage.Content.ReadAsStringAsync().Result, settings);
             }
             else
             {
                 // Unlike the async variant, the error message carries the response body.
-                string responseString = httpResponseMessage.Content.ReadAsStringAsync().Result.ToString();
+                string responseString = httpResponseMessage.Content.ReadAsStringAsync().Result;
                 _sdkLogger.Log(LogLevel.Info, responseString, null);
                 switch (statusCode)
                 {
@@ -179,7 +179,7 @@ namespace SYSADEX.SDK.Core {
         {
             try
             {
-                return Uri.EscapeDataString(str).ToString();
+                return Uri.EscapeDataString(str);
             }
             catch (System.Exception)
             {
@@ -202,7 +202,7 @@ namespace SYSADEX.SDK.Core {
                         if (queryParam.Value is List<string>) {
                             foreach (string param in ((List<string>)queryParam.Value)) {
                                 finalUrl.Append(delimeter).Append(EscapeString(queryParam.Key)).
-                                        Append("=").Append(EscapeString(Convert.ToString(param)));
+                                        Append("=").Append(EscapeString(param));
                                 delimeter = "&";
                             }
                         } else {
