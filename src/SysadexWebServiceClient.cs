@@ -34,8 +34,6 @@ namespace SYSADEX.SDK.Core {
         /// Asynchronous variant; for errors it reports the reason phrase, not the response body.
         /// </summary>
         public async Task<T> ExecuteAsync<T>(SysadexRequestDetails sysadexRequestDetails) {
-            HttpContent httpContent;
-            string jsonObject = string.Empty;
             _sdkLogger.Log(LogLevel.Info, sysadexRequestDetails.ToString(), null);
 
             string sysadexUrl = _baseAddress + sysadexRequestDetails.URL;
@@ -54,16 +52,13 @@ namespace SYSADEX.SDK.Core {
                 // Strings and longs are sent as their raw text, not as JSON; for example 42L
                 // becomes the body "42".
                 if (sysadexRequestDetails.Entity.GetType() == (typeof(string)) || sysadexRequestDetails.Entity.GetType() == (typeof(long))) {
-                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
-                    httpRequestMessage.Content = httpContent;
+                    httpRequestMessage.Content = new ByteArrayContent(Encoding.UTF8.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
                     // Content headers can only be added once Content exists, so this follows the
                     // assignment.
                     addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }
                 else {
-                    jsonObject = JsonConvert.SerializeObject(sysadexRequestDetails.Entity);
-                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(jsonObject));
-                   httpRequestMessage.Content = httpContent;
+                    httpRequestMessage.Content = new ByteArrayContent(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(sysadexRequestDetails.Entity)));
                    addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }
             }
@@ -108,8 +103,6 @@ namespace SYSADEX.SDK.Core {
         public T Execute<T>(SysadexRequestDetails sysadexRequestDetails) {
 
 
-            HttpContent httpContent;
-            string jsonObject = string.Empty;
             _sdkLogger.Log(LogLevel.Info, sysadexRequestDetails.ToString(), null);
 
             string sysadexUrl = _baseAddress + sysadexRequestDetails.URL;
@@ -124,15 +117,12 @@ namespace SYSADEX.SDK.Core {
             {
                 if (sysadexRequestDetails.Entity.GetType() == (typeof(string)) || sysadexRequestDetails.Entity.GetType() == (typeof(long)))
                 {
-                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
-                    httpRequestMessage.Content = httpContent;
+                    httpRequestMessage.Content = new ByteArrayContent(Encoding.UTF8.GetBytes(Convert.ToString(sysadexRequestDetails.Entity)));
                     addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }
                 else
                 {
-                    jsonObject = JsonConvert.SerializeObject(sysadexRequestDetails.Entity);
-                    httpContent = new ByteArrayContent(Encoding.UTF8.GetBytes(jsonObject));
-                    httpRequestMessage.Content = httpContent;
+                    httpRequestMessage.Content = new ByteArrayContent(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(sysadexRequestDetails.Entity)));
                     addResponseHeaders(httpRequestMessage, sysadexRequestDetails);
                 }
             }
